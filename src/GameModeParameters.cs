@@ -1,0 +1,4 @@
+public class GameModeParameters
+{
+	public bool playerHasAllWeapons;
+}
