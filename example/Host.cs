@@ -53,7 +53,8 @@ public class Host
 				return State();
 			case "click":
 				bool right = rest.EndsWith(" right");
-				return Click(right ? rest.Substring(0, rest.Length - 6) : rest, right ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left);
+				string target = (right ? rest.Substring(0, rest.Length - 6) : rest).Trim().Trim('"');
+				return Click(target, right ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left);
 			case "drag":
 				return Drag(Words(rest));
 			case "key":

@@ -62,7 +62,7 @@ public class PointerEventDropdown : MonoBehaviour
             int index = i;
             newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { actionToCall(index, PointerEventData); });
             newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
-            newButton.GetComponentInChildren<TextMeshProUGUI>().text = currentOption;
+            newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
         }
     }
 
@@ -78,7 +78,7 @@ public class PointerEventDropdown : MonoBehaviour
 
         newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { actionToCall(index, PointerEventData); });
         newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
-        newButton.GetComponentInChildren<TextMeshProUGUI>().text = currentOption;
+        newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
     }
     public void AddOptions(List<string> options)
     {
@@ -100,7 +100,7 @@ public class PointerEventDropdown : MonoBehaviour
             int index = i;
             newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { OnButtonClick.Invoke(index, PointerEventData); });
             newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
-            newButton.GetComponentInChildren<TextMeshProUGUI>().text = currentOption;
+            newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
         }
     }
 
@@ -114,7 +114,7 @@ public class PointerEventDropdown : MonoBehaviour
 
         newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { OnButtonClick.Invoke(index, PointerEventData); });
         newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
-        newButton.GetComponentInChildren<TextMeshProUGUI>().text = currentOption;
+        newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
     }
 
     public void RemoveOption(string optionName)
