@@ -125,8 +125,9 @@ public class Host
 		}
 		Input.SetMousePosition(Position(found));
 		GameObject handler = UnityEngine.EventSystems.EventSystem.Click(found, button);
+		string answer = "clicked " + found.name + (handler == null ? " (nothing handles it)" : handler == found ? "" : " -> " + handler.name);
 		Frames(1);
-		return "clicked " + found.name + (handler == null ? " (nothing handles it)" : handler == found ? "" : " -> " + handler.name);
+		return answer;
 	}
 
 	private string Drag(List<string> targets)
@@ -319,11 +320,16 @@ public class Host
 	{
 		Graphic graphic = go.GetComponent<Graphic>();
 		Selectable selectable = go.GetComponent<Selectable>();
-		if (graphic == null && selectable == null)
+		GridLayoutGroup grid = go.GetComponent<GridLayoutGroup>();
+		if (graphic == null && selectable == null && grid == null)
 		{
 			return null;
 		}
 		List<string> parts = new List<string>();
+		if (grid != null)
+		{
+			parts.Add("cells " + grid.cellSize.x + "x" + grid.cellSize.y);
+		}
 		if (go.GetComponent<TMP_Text>() is TMP_Text text)
 		{
 			parts.Add("\"" + text.text + "\"");
@@ -352,7 +358,7 @@ public class Host
 		{
 			parts.Add("image " + image.sprite.rect.width + "x" + image.sprite.rect.height);
 		}
-		if (graphic != null && !(graphic.color.r == 1f && graphic.color.g == 1f && graphic.color.b == 1f))
+		if (graphic is RawImage || graphic != null && !(graphic.color.r == 1f && graphic.color.g == 1f && graphic.color.b == 1f))
 		{
 			parts.Add(Hex(graphic.color));
 		}

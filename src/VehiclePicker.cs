@@ -905,9 +905,9 @@ public class VehiclePicker : MultipleSlotPicker
             // With a slot selected, a type filter takes the place of the slot index. An entry
             // passes only when the slot and the filter are on the same side of the turret
             // threshold as the entry.
-            int slotIndex = typeFilterValue == -1 ? currentSlotDD.value : typeFilterValue;
-            if (currentSlotDD.value >= TURRET_TYPE_THRESHOLD && slotIndex >= TURRET_TYPE_THRESHOLD && entry.CastedEntry.isTurret ||
-                currentSlotDD.value < TURRET_TYPE_THRESHOLD && slotIndex < TURRET_TYPE_THRESHOLD && !entry.CastedEntry.isTurret)
+            int slotIndex = typeFilterValue == -1 ? currentSlotDD.value - 1 : typeFilterValue;
+            if (currentSlotDD.value > TURRET_TYPE_THRESHOLD && slotIndex >= TURRET_TYPE_THRESHOLD && entry.CastedEntry.isTurret ||
+                currentSlotDD.value <= TURRET_TYPE_THRESHOLD && slotIndex < TURRET_TYPE_THRESHOLD && !entry.CastedEntry.isTurret)
             {
                 return true;
             }

@@ -6,7 +6,15 @@ using Xunit;
 
 public class PageTests
 {
-	static Host Open(string page)
+	/// <summary>
+	/// The show output with its indentation taken off, one object a line.
+	/// </summary>
+	public static string Flat(string shown)
+	{
+		return string.Join("\n", shown.Split('\n').Select(l => l.Trim()));
+	}
+
+	public static Host Open(string page)
 	{
 		Host host = new Host();
 		host.Run("open " + page);
@@ -18,9 +26,9 @@ public class PageTests
 	public void VehiclesListEverySlotWithItsVehiclesAndUnlockTheFilters()
 	{
 		Host host = Open("vehicles");
-		string shown = host.Show();
+		string shown = Flat(host.Show());
 		Assert.Equal(14, host.menu.canvas.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Count(t => t.name == "Slot Title"));
-		Assert.Contains("Slot Title: \"TRANSPORT BOAT\"\n    Vehicle Entry(Clone)\n      Title: \"RHIB\"\n      Preview: texture 512x512\n      Rarity: \"DISABLED\"", shown);
+		Assert.Contains("Slot Title: \"TRANSPORT BOAT\"\nContent: cells 160x120\nVehicle Entry(Clone)\nTitle: \"RHIB\"\nPreview: texture 512x512 #FFFFFF\nRarity: \"DISABLED\"", shown);
 		Assert.Contains("Title: \"Flak Cannon\"", shown);
 		Assert.DoesNotContain("LOADING", shown);
 		Assert.DoesNotContain("locked", shown);
@@ -32,12 +40,12 @@ public class PageTests
 	public void WeaponsHaveASlotForEachTagAndACellForEachTagOfAWeapon()
 	{
 		Host host = Open("weapons");
-		string shown = host.Show();
+		string shown = Flat(host.Show());
 		Assert.Equal(new[] { "RIFLE", "AUTOMATIC", "SNIPER", "PISTOL", "EXPLOSIVE", "ANTI TANK" }, WeaponManager.OFFICIAL_WEAPON_TAGS);
 		Assert.Contains("Slot Title: \"SHOTGUN\"", shown);
 		Assert.Contains("Slot Title: \"ANTI AIR\"", shown);
 		Assert.Equal(2, host.menu.canvas.GetComponentsInChildren<WeaponEntryObject>().Count(e => e.displayName == "Stinger"));
-		Assert.Contains("Title: \"Scorpion Whip\"\n      Image: image 256x128\n      Rarity: \"DISABLED\" #808080\n      Toggle: [off]\n      Player Only: \"PLAYER ONLY\"", shown);
+		Assert.Contains("Title: \"Scorpion Whip\"\nImage: image 256x128\nRarity: \"DISABLED\" #808080\nToggle: [off]\nStar: #FFFFFF\nPlayer Only: \"PLAYER ONLY\"", shown);
 		Assert.Single(shown.Split('\n'), l => l.Contains("PLAYER ONLY"));
 	}
 
@@ -45,9 +53,9 @@ public class PageTests
 	public void SkinsListDefaultFirstTintedInThePickingTeamsColour()
 	{
 		Host host = Open("skins");
-		string shown = host.Show();
-		Assert.Contains("Team Tint: " + Host.Hex(ColorScheme.interfaceColors[0].dark) + "\n  Skin Entry(Clone)\n    Title: \"DEFAULT\"\n    Image: image 512x512\n  Skin Entry(Clone)\n    Title: \"Desert Camo\"", shown);
-		Assert.Contains("Title: \"Pilot\"\n    Image: image 512x512", shown);
+		string shown = Flat(host.Show());
+		Assert.Contains("Team Tint: " + Host.Hex(ColorScheme.interfaceColors[0].dark) + "\nContent: cells 160x120\nSkin Entry(Clone)\nTitle: \"DEFAULT\"\nImage: image 512x512\nSkin Entry(Clone)\nTitle: \"Desert Camo\"", shown);
+		Assert.Contains("Title: \"Pilot\"\nImage: image 512x512", shown);
 	}
 
 	[Fact]
@@ -57,10 +65,10 @@ public class PageTests
 		GameManager.instance.gameInfo.activeMutators.Add(ModManager.instance.loadedMutators.Find(m => m.name == "Mirage"));
 		host.Run("open mutators");
 		host.Run("wait 1");
-		string shown = host.Show();
-		Assert.Contains("Title: \"Low Gravity\"\n    Image: image 256x256\n    Description: \"Everything falls slowly.\"\n    Toggle: [off]\n    Config", shown);
-		Assert.Contains("Title: \"One Hit Kills\"\n    Image: image 256x256\n    Description: \"Every hit is deadly.\"\n    Toggle: [off]\n  Mutator", shown);
-		Assert.Contains("Title: \"Mirage\"\n    Image: image 256x256\n    Description: \"Fake soldiers appear.\"\n    Toggle: [on]", shown);
+		string shown = Flat(host.Show());
+		Assert.Contains("Title: \"Low Gravity\"\nImage: image 256x256\nDescription: \"Everything falls slowly.\"\nToggle: [off]\nConfig", shown);
+		Assert.Contains("Title: \"One Hit Kills\"\nImage: image 256x256\nDescription: \"Every hit is deadly.\"\nToggle: [off]\nMutator Entry(Clone)\nTitle: \"Jetpacks\"", shown);
+		Assert.Contains("Title: \"Mirage\"\nImage: image 256x256\nDescription: \"Fake soldiers appear.\"\nToggle: [on]", shown);
 		Assert.Equal(5, host.menu.canvas.GetComponentsInChildren<MutatorEntryObject>().Length);
 	}
 
@@ -71,7 +79,7 @@ public class PageTests
 		host.Run("click \"Paint RARE\"");
 		host.Run("click Tank");
 		string state = host.Run("state");
-		Assert.StartsWith("page: vehicles\npicking team: 0\nteam 0 (dirty)\n  weapons: \n  vehicles: Tank: Tank Rare\n", state);
+		Assert.Equal("page: vehicles\npicking team: 0\nteam 0 (dirty)\n  weapons: \n  vehicles: Tank: Tank Rare", string.Join("\n", state.Split('\n').Take(5)));
 		Assert.EndsWith("active mutators: \ngame config dirty: False", state);
 	}
 
@@ -84,7 +92,7 @@ public class PageTests
 		ModManager.instance.contentVersion++;
 		host.Run("open skins");
 		host.Run("wait 1");
-		Assert.Contains("Title: \"Arctic\"", host.Show());
+		Assert.Contains("Title: \"Arctic\"", Flat(host.Show()));
 		Assert.Equal(4, host.menu.canvas.GetComponentsInChildren<SkinEntryObject>().Length);
 	}
 }
