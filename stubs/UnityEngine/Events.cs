@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] protected List<Delegate> calls = new List<Delegate>();
         public void RemoveAllListeners() { calls.Clear(); }
-        /// <summary>Stand-in only: how many runtime listeners are registered.</summary>
-        public int listenerCount { get { return calls.Count; } }
     }
 
     [Serializable]

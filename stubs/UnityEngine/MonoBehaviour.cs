@@ -128,14 +128,12 @@ namespace UnityEngine
                 if (due.owner != null) Find(due.owner.GetType(), due.method)?.Invoke(due.owner, null);
             }
             Resume(true);
-            foreach (Object o in pendingDestroy.ToList()) DestroyImmediateInternal(o);
+            foreach (Object o in pendingDestroy.ToList()) Object.DestroyImmediate(o);
             pendingDestroy.Clear();
             coroutines.RemoveAll(c => c.done);
             inFrame = false;
             Input.EndFrame();
         }
-
-        static void DestroyImmediateInternal(Object o) { Object.DestroyImmediate(o); }
 
         static void Resume(bool endOfFrame)
         {
