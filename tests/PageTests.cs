@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,6 +13,14 @@ public class PageTests
 	public static string Flat(string shown)
 	{
 		return string.Join("\n", shown.Split('\n').Select(l => l.Trim()));
+	}
+
+	/// <summary>
+	/// The titles of the listed entries, in order; the page's own title is left out.
+	/// </summary>
+	public static IEnumerable<string> Titles(Host host)
+	{
+		return Flat(host.Show()).Split('\n').Where(l => l.StartsWith("Title: ")).Select(l => l.Substring(8).Trim('"')).Skip(1);
 	}
 
 	public static Host Open(string page)

@@ -6,11 +6,6 @@ using static PageTests;
 
 public class SkinAndMutatorPickerTests
 {
-	static IEnumerable<string> Titles(Host host)
-	{
-		return Flat(host.Show()).Split('\n').Where(l => l.StartsWith("Title: ")).Select(l => l.Substring(8).Trim('"')).Skip(1);
-	}
-
 	[Fact]
 	public void TabRetintsAndAClickGivesThePickingTeamTheSkinAndOpensTheTeamPage()
 	{

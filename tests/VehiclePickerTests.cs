@@ -70,7 +70,7 @@ public class VehiclePickerTests
 		Assert.Equal(1f, scroll.verticalNormalizedPosition);
 		Assert.DoesNotContain("Slot Title", shown);
 		Assert.Contains("Content: cells 160x120\nVehicle Entry(Clone)\nTitle: \"Tank\"", shown);
-		Assert.Equal(new[] { "Tank", "Sand Tank" }, shown.Split('\n').Where(l => l.StartsWith("Title: ")).Select(l => l.Substring(8).Trim('"')).Skip(1));
+		Assert.Equal(new[] { "Tank", "Sand Tank" }, Titles(host));
 
 		Run(host, "click Slot", "click Slot/ANY");
 		Assert.Equal(14, Flat(host.Show()).Split('\n').Count(l => l.StartsWith("Slot Title")));
@@ -84,7 +84,7 @@ public class VehiclePickerTests
 		string shown = Flat(host.Show());
 		Assert.Contains("Filter Label: \"ENABLED\"", shown);
 		Assert.DoesNotContain("NO ENTRIES", shown);
-		Assert.Equal(new[] { "Patrol Boat" }, shown.Split('\n').Where(l => l.StartsWith("Title: ")).Select(l => l.Substring(8).Trim('"')).Skip(1));
+		Assert.Equal(new[] { "Patrol Boat" }, Titles(host));
 	}
 
 	[Fact]
@@ -95,26 +95,21 @@ public class VehiclePickerTests
 		Run(host, "click Filter", "click MOD", "click Desert Pack", "wait 0.2");
 		string shown = Flat(host.Show());
 		Assert.Contains("Filter Label: \"MOD: Desert Pack\"", shown);
-		Assert.Equal(new[] { "Dune Buggy", "Sand Tank", "Sand MG" }, Titles(shown).Distinct());
+		Assert.Equal(new[] { "Dune Buggy", "Sand Tank", "Sand MG" }, Titles(host).Distinct());
 
 		host.Run("type Search mg");
-		Assert.Equal(new[] { "Sand MG" }, Titles(Flat(host.Show())).Distinct());
+		Assert.Equal(new[] { "Sand MG" }, Titles(host).Distinct());
 		host.Run("type Search qqq");
 		Assert.Contains("No Entries: \"NO ENTRIES FOUND\"", host.Show());
 		host.Run("type Search");
-		Assert.Equal(new[] { "Dune Buggy", "Sand Tank", "Sand MG" }, Titles(Flat(host.Show())).Distinct());
+		Assert.Equal(new[] { "Dune Buggy", "Sand Tank", "Sand MG" }, Titles(host).Distinct());
 
 		Run(host, "click Filter", "click TYPE", "click TANK", "wait 0.2");
 		Assert.Contains("Filter Label: \"TYPE: TANK\"", host.Show());
-		Assert.Equal(new[] { "Tank", "Sand Tank" }, Titles(Flat(host.Show())).Distinct());
+		Assert.Equal(new[] { "Tank", "Sand Tank" }, Titles(host).Distinct());
 
 		host.Run("click CLEAR FILTERS");
 		Assert.Equal(defaultView, host.Show());
-	}
-
-	static System.Collections.Generic.IEnumerable<string> Titles(string flat)
-	{
-		return flat.Split('\n').Where(l => l.StartsWith("Title: ")).Select(l => l.Substring(8).Trim('"')).Skip(1);
 	}
 
 	[Fact]
@@ -126,7 +121,7 @@ public class VehiclePickerTests
 		Assert.Equal((Vector2)Input.mousePosition, (Vector2)options.transform.localToWorldMatrix.MultiplyPoint(Vector3.zero));
 		host.Run("click FILTER BY AUTHOR");
 		Assert.Contains("Filter Label: \"AUTHOR OF MOD: Desert Pack\"", Flat(host.Show()));
-		Assert.Equal(new[] { "Dune Buggy", "Sand Tank", "Sand MG" }, Titles(Flat(host.Show())).Distinct());
+		Assert.Equal(new[] { "Dune Buggy", "Sand Tank", "Sand MG" }, Titles(host).Distinct());
 		Assert.False(options.activeSelf);
 
 		Run(host, "click Sand MG right", "click Title");

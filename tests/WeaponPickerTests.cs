@@ -20,11 +20,6 @@ public class WeaponPickerTests
 		return host.Run("state").Split('\n').Where(l => l.StartsWith("  weapons")).ElementAt(team);
 	}
 
-	static IEnumerable<string> Titles(Host host)
-	{
-		return Flat(host.Show()).Split('\n').Where(l => l.StartsWith("Title: ")).Select(l => l.Substring(8).Trim('"')).Skip(1);
-	}
-
 	[Fact]
 	public void PaintingAWeaponTurnsOnEveryCellOfItAndDisablingTurnsThemAllOff()
 	{
