@@ -56,9 +56,12 @@ public class MutatorEntryObject : PickerEntryObject
 			SetPreviewImageToModIcon();
 		}
 		SetTitleAndImage(CastedEntry.name);
-		// Written back so the data holds the final preview, including a mod icon fallback. If no
-		// image was set, this throws.
-		CastedEntry.menuImage = image.texture;
+		// Written back so the data holds the final preview, including a mod icon fallback. With no
+		// image at all, the data keeps no image.
+		if (image != null)
+		{
+			CastedEntry.menuImage = image.texture;
+		}
 		hasLoadedImageAndData = true;
 	}
 

@@ -57,11 +57,10 @@ public class PointerEventDropdown : MonoBehaviour
             var newButton = Instantiate(buttonPrefab, contentRect).GetComponent<EventTriggerOnPointerClick>();
             optionButtons.Add(newButton);
 
-            // The loop index is copied into a local so each listener keeps its own index rather
-            // than the final one.
-            int index = i;
-            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { actionToCall(index, PointerEventData); });
-            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
+            // Each listener looks up its button's index when clicked, so removing an earlier option
+            // keeps it in step with options.
+            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { actionToCall(optionButtons.IndexOf(newButton), PointerEventData); });
+            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { SetLabelText(optionButtons.IndexOf(newButton), PointerEventData); });
             newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
         }
     }
@@ -69,15 +68,12 @@ public class PointerEventDropdown : MonoBehaviour
     public void AddOption(string option, UnityAction<int, PointerEventData> actionToCall)
     {
         this.options.Add(option);
-        // The new button's index is the button count at the moment it is added; this matches
-        // options only while both lists stay the same length.
-        int index = optionButtons.Count;
         string currentOption = option;
         var newButton = Instantiate(buttonPrefab, contentRect).GetComponent<EventTriggerOnPointerClick>();
         optionButtons.Add(newButton);
 
-        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { actionToCall(index, PointerEventData); });
-        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
+        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { actionToCall(optionButtons.IndexOf(newButton), PointerEventData); });
+        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { SetLabelText(optionButtons.IndexOf(newButton), PointerEventData); });
         newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
     }
     public void AddOptions(List<string> options)
@@ -97,9 +93,8 @@ public class PointerEventDropdown : MonoBehaviour
             var newButton = Instantiate(buttonPrefab, contentRect).GetComponent<EventTriggerOnPointerClick>();
             optionButtons.Add(newButton);
 
-            int index = i;
-            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { OnButtonClick.Invoke(index, PointerEventData); });
-            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
+            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { OnButtonClick.Invoke(optionButtons.IndexOf(newButton), PointerEventData); });
+            newButton.onPointerClick.AddListener(delegate(PointerEventData PointerEventData) { SetLabelText(optionButtons.IndexOf(newButton), PointerEventData); });
             newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
         }
     }
@@ -107,13 +102,12 @@ public class PointerEventDropdown : MonoBehaviour
     public void AddOption(string option)
     {
         this.options.Add(option);
-        int index = optionButtons.Count;
         string currentOption = option;
         var newButton = Instantiate(buttonPrefab, contentRect).GetComponent<EventTriggerOnPointerClick>();
         optionButtons.Add(newButton);
 
-        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { OnButtonClick.Invoke(index, PointerEventData); });
-        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { SetLabelText(index, PointerEventData); });
+        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { OnButtonClick.Invoke(optionButtons.IndexOf(newButton), PointerEventData); });
+        newButton.onPointerClick.AddListener(delegate (PointerEventData PointerEventData) { SetLabelText(optionButtons.IndexOf(newButton), PointerEventData); });
         newButton.GetComponentInChildren<TextMeshProUGUI>(true).text = currentOption;
     }
 

@@ -75,9 +75,10 @@ public abstract class UIPickerBase : MonoBehaviour
 
     protected void SetupEntries()
     {
-        // Clearing first also replaces the load queue, so entries queued from a previous build are
-        // dropped rather than loaded after their panels are destroyed.
+        // Clearing first also replaces the load queue and empties the spawn queue, so entries
+        // queued from a previous build are dropped rather than loaded or spawned again.
         ClearAllEntries();
+        entrySpawnQueue.Clear();
         // Filters stay locked with the loading circle shown until FinishedAddingEntries runs,
         // which may be several frames later for custom entries.
         SetFiltersInteractable(false);
@@ -124,6 +125,10 @@ public abstract class UIPickerBase : MonoBehaviour
     protected virtual void ClearAllEntries()
     {
         dataLoadQueue = new Queue<PickerEntryObject>();
+        // The panels a filter holds are about to be destroyed, so the filter is dropped with them.
+        headerFilterDD.SetValueWithoutNotify(0);
+        SetMainFilterText("FILTER");
+        ResetFilterValues();
 
         // Children are gathered first and destroyed afterwards; Destroy is deferred to the end of
         // the frame, so childCount does not change within the loop.
@@ -321,14 +326,13 @@ public abstract class UIPickerBase : MonoBehaviour
 
             if (!entryData.IsOfficial() && !modAvailable.Contains(entryData.GetModTitle()))
             {
-                // All mods with blank titles share one "UNKNOWN MOD" option. Filtering later
-                // compares titles exactly, so this option matches no entry, and a blank title met
-                // again after the option exists is added as its own option.
+                // All mods with blank titles share one "UNKNOWN MOD" option, which filters to every
+                // entry with a blank mod title.
                 if (string.IsNullOrWhiteSpace(entryData.GetModTitle()) && !modAvailable.Contains("UNKNOWN MOD"))
                 {
                     modAvailable.Add("UNKNOWN MOD");
                 }
-                else
+                else if (!string.IsNullOrWhiteSpace(entryData.GetModTitle()))
                 {
                     modAvailable.Add(entryData.GetModTitle());
                 }
@@ -437,7 +441,7 @@ public abstract class UIPickerBase : MonoBehaviour
         {
             foreach (var entry in entryPanels)
             {
-                if (entry.entryData.GetModTitle() == selected)
+                if (entry.entryData.GetModTitle() == selected || (selected == "UNKNOWN MOD" && string.IsNullOrWhiteSpace(entry.entryData.GetModTitle())))
                 {
                     viableEntries.Add(entry);
                 }

@@ -628,7 +628,7 @@ public class VehiclePicker : MultipleSlotPicker
                 }
                 else
                 {
-                    if (entryInList.entryData.GetModTitle() == selected)
+                    if (entryInList.entryData.GetModTitle() == selected || (selected == "UNKNOWN MOD" && string.IsNullOrWhiteSpace(entryInList.entryData.GetModTitle())))
                     {
                         viableEntries.Add(entryInList);
                     }

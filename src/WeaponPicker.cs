@@ -600,7 +600,7 @@ public class WeaponPicker : MultipleSlotPicker
                 continue;
             }
 
-            if(e.entryData.GetModTitle() == selected)
+            if(e.entryData.GetModTitle() == selected || (selected == "UNKNOWN MOD" && string.IsNullOrWhiteSpace(e.entryData.GetModTitle())))
             {
                 modFiltered.Add(e);
                 continue;

@@ -72,13 +72,17 @@ public class PageTests
 	{
 		Host host = new Host();
 		GameManager.instance.gameInfo.activeMutators.Add(ModManager.instance.loadedMutators.Find(m => m.name == "Mirage"));
+		// A mutator without a menu image, from a mod without a loaded icon.
+		ModManager.instance.loadedMutators.Add(new MutatorEntryData { name = "Whiteout", description = "No one sees far.", sourceMod = new ModInformation("Bare Pack", 3003, null, null) });
 		host.Run("open mutators");
 		host.Run("wait 1");
 		string shown = Flat(host.Show());
 		Assert.Contains("Title: \"Low Gravity\"\nImage: image 256x256\nDescription: \"Everything falls slowly.\"\nToggle: [off]\nConfig", shown);
 		Assert.Contains("Title: \"One Hit Kills\"\nImage: image 256x256\nDescription: \"Every hit is deadly.\"\nToggle: [off]\nMutator Entry(Clone)\nTitle: \"Jetpacks\"", shown);
 		Assert.Contains("Title: \"Mirage\"\nImage: image 256x256\nDescription: \"Fake soldiers appear.\"\nToggle: [on]", shown);
-		Assert.Equal(5, host.menu.canvas.GetComponentsInChildren<MutatorEntryObject>().Length);
+		Assert.Contains("Title: \"Whiteout\"\nDescription: \"No one sees far.\"", shown);
+		Assert.All(host.menu.canvas.GetComponentsInChildren<MutatorEntryObject>(), e => Assert.True(e.hasLoadedImageAndData));
+		Assert.Equal(6, host.menu.canvas.GetComponentsInChildren<MutatorEntryObject>().Length);
 	}
 
 	[Fact]
@@ -97,11 +101,19 @@ public class PageTests
 	{
 		Host host = Open("skins");
 		host.Run("open team");
+		host.Run("open skins");
+		host.Run("click Filter");
+		host.Run("click MOD");
+		host.Run("click Sky Pack");
+		host.Run("open team");
 		ModManager.instance.actorSkins.Add(new ActorSkin { name = "Arctic", sourceMod = ModManager.instance.actorSkins[0].sourceMod });
 		ModManager.instance.contentVersion++;
 		host.Run("open skins");
 		host.Run("wait 1");
+		Assert.Contains("Filter Label: \"FILTER\"", Flat(host.Show()));
 		Assert.Contains("Title: \"Arctic\"", Flat(host.Show()));
 		Assert.Equal(4, host.menu.canvas.GetComponentsInChildren<SkinEntryObject>().Length);
+		host.Run("type Search Arc");
+		Assert.Equal(new[] { "Arctic" }, Titles(host));
 	}
 }

@@ -64,6 +64,18 @@ public class SkinAndMutatorPickerTests
 	}
 
 	[Fact]
+	public void AnOptionAfterARemovedOneStillPicksItsOwnMod()
+	{
+		Host host = Open("skins");
+		host.menu.canvas.GetComponentInChildren<SkinPicker>().GetComponentInChildren<NestedButtonDropdown>(true).RemoveOption("Desert Pack");
+		host.Run("click Filter");
+		host.Run("click MOD");
+		host.Run("click Sky Pack");
+		Assert.Contains("Filter Label: \"MOD: Sky Pack\"", Flat(host.Show()));
+		Assert.Equal(new[] { "Pilot" }, Titles(host));
+	}
+
+	[Fact]
 	public void PlayerHasAllWeaponsGivesThePlayerAllWeaponsWhenItWakes()
 	{
 		new Host();
