@@ -441,7 +441,7 @@ public abstract class UIPickerBase : MonoBehaviour
         {
             foreach (var entry in entryPanels)
             {
-                if (entry.entryData.GetModTitle() == selected || (selected == "UNKNOWN MOD" && string.IsNullOrWhiteSpace(entry.entryData.GetModTitle())))
+                if (HasModTitle(entry.entryData, selected))
                 {
                     viableEntries.Add(entry);
                 }
@@ -449,6 +449,14 @@ public abstract class UIPickerBase : MonoBehaviour
         }
 
         return viableEntries;
+    }
+
+    /// <summary>
+    /// Whether the entry's mod has the selected title; "UNKNOWN MOD" stands for every blank title.
+    /// </summary>
+    protected static bool HasModTitle(IPickerEntryData entryData, string selected)
+    {
+        return entryData.GetModTitle() == selected || (selected == "UNKNOWN MOD" && string.IsNullOrWhiteSpace(entryData.GetModTitle()));
     }
 
     public void OnFilterByAuthor(ModInformation selectedMod)

@@ -628,7 +628,7 @@ public class VehiclePicker : MultipleSlotPicker
                 }
                 else
                 {
-                    if (entryInList.entryData.GetModTitle() == selected || (selected == "UNKNOWN MOD" && string.IsNullOrWhiteSpace(entryInList.entryData.GetModTitle())))
+                    if (HasModTitle(entryInList.entryData, selected))
                     {
                         viableEntries.Add(entryInList);
                     }

@@ -600,7 +600,7 @@ public class WeaponPicker : MultipleSlotPicker
                 continue;
             }
 
-            if(e.entryData.GetModTitle() == selected || (selected == "UNKNOWN MOD" && string.IsNullOrWhiteSpace(e.entryData.GetModTitle())))
+            if(HasModTitle(e.entryData, selected))
             {
                 modFiltered.Add(e);
                 continue;
