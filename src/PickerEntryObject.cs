@@ -64,7 +64,7 @@ public abstract class PickerEntryObject : MonoBehaviour, IPointerClickHandler, I
 		}
 		if (mod.iconTexture != null)
 		{
-			Sprite sprite = (image = Sprite.Create(mod.iconTexture, new Rect(0f, 0f, mod.iconTexture.width, mod.iconTexture.height), Vector2.zero, 100f));
+			image = Sprite.Create(mod.iconTexture, new Rect(0f, 0f, mod.iconTexture.width, mod.iconTexture.height), Vector2.zero, 100f);
 			hasImage = true;
 		}
 	}

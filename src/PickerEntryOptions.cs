@@ -8,21 +8,21 @@ public class PickerEntryOptions : MonoBehaviour
 	public void Show(PickerEntryObject entryObj)
 	{
 		currentEntry = entryObj;
-		RectTransform obj = (RectTransform)base.transform;
-		obj.pivot = new Vector2(0f, 0f);
-		obj.anchoredPosition = Vector2.zero;
+		RectTransform rectTransform = (RectTransform)base.transform;
+		rectTransform.pivot = new Vector2(0f, 0f);
+		rectTransform.anchoredPosition = Vector2.zero;
 		// A null camera suits a screen-space overlay canvas.
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(obj, Input.mousePosition, null, out var localPoint);
-		obj.anchoredPosition = localPoint;
-		Vector3[] array = new Vector3[4];
-		obj.GetWorldCorners(array);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, Input.mousePosition, null, out var localPoint);
+		rectTransform.anchoredPosition = localPoint;
+		Vector3[] corners = new Vector3[4];
+		rectTransform.GetWorldCorners(corners);
 		// If the menu would spill past the right screen edge, the pivot flips so it opens to the
 		// left of the cursor.
-		if (array[2].x > (float)Screen.width)
+		if (corners[2].x > Screen.width)
 		{
-			obj.pivot = new Vector2(1f, 0f);
+			rectTransform.pivot = new Vector2(1f, 0f);
 		}
-		obj.anchoredPosition = localPoint;
+		rectTransform.anchoredPosition = localPoint;
 		base.gameObject.SetActive(value: true);
 		// Any outside click hides the menu, and Hide removes that listener again.
 		BlockAndCheckClicks.StartListener(Hide);
@@ -49,7 +49,7 @@ public class PickerEntryOptions : MonoBehaviour
 
 	public void CallPaintAllInTag()
 	{
-		if (((Component)currentEntry).TryGetComponent<IHasRarityAndToggle>(out var component))
+		if (currentEntry.TryGetComponent<IHasRarityAndToggle>(out var component))
 		{
 			component.PaintAllInCategory();
 		}
