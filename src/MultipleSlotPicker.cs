@@ -121,18 +121,18 @@ public abstract class MultipleSlotPicker : UIPickerBase
 	{
 		// A fresh queue drops pending loads for entries about to be destroyed.
 		dataLoadQueue = new Queue<PickerEntryObject>();
-		foreach (KeyValuePair<string, List<PickerEntryObject>> item in entriesBySlotType)
+		foreach (KeyValuePair<string, List<PickerEntryObject>> tagSlot in entriesBySlotType)
 		{
-			foreach (PickerEntryObject item2 in item.Value)
+			foreach (PickerEntryObject entry in tagSlot.Value)
 			{
 				// Entries may already be destroyed, and Unity's null check catches that.
-				if (item2 != null)
+				if (entry != null)
 				{
-					UnityEngine.Object.Destroy(item2.gameObject);
+					UnityEngine.Object.Destroy(entry.gameObject);
 				}
 			}
 			// Keys stay so each tag keeps its slot object. Only the entry lists are emptied.
-			item.Value.Clear();
+			tagSlot.Value.Clear();
 		}
 		entryPanels.Clear();
 	}
@@ -161,21 +161,21 @@ public abstract class MultipleSlotPicker : UIPickerBase
 	{
 		// Add throws on a duplicate tag, so each tag may be created only once.
 		entriesBySlotType.Add(tag, new List<PickerEntryObject>());
-		GameObject gameObject = UnityEngine.Object.Instantiate(slotPrefab);
-		gameObject.transform.SetParent(slotsParent);
-		gameObject.transform.SetAsLastSibling();
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.GetComponentInChildren<TextMeshProUGUI>().text = tag;
+		GameObject slotObject = UnityEngine.Object.Instantiate(slotPrefab);
+		slotObject.transform.SetParent(slotsParent);
+		slotObject.transform.SetAsLastSibling();
+		slotObject.transform.localScale = Vector3.one;
+		slotObject.GetComponentInChildren<TextMeshProUGUI>().text = tag;
 		// The dropdown option, grid and slot are appended together, so their order matches
 		// creation order.
 		currentSlotDD.AddOptions(new List<string> { tag });
-		foreach (Transform item in gameObject.transform)
+		foreach (Transform child in slotObject.transform)
 		{
 			// Only the first child named "Content" is registered as the slot's grid.
-			if (item.gameObject.name == "Content")
+			if (child.gameObject.name == "Content")
 			{
-				grids.Add(item.transform.GetComponent<GridLayoutGroup>());
-				slots.Add(item.transform as RectTransform);
+				grids.Add(child.GetComponent<GridLayoutGroup>());
+				slots.Add(child as RectTransform);
 				break;
 			}
 		}
@@ -187,13 +187,13 @@ public abstract class MultipleSlotPicker : UIPickerBase
 		rarityDD.ClearOptions();
 		// Option order must follow the enum, because the selected index is cast back to
 		// RarityTier.
-		List<string> list = new List<string>
+		List<string> rarityNames = new List<string>
 		{
 			RarityTier.Common.ToString(),
 			RarityTier.Uncommon.ToString(),
 			RarityTier.Rare.ToString()
 		};
-		rarityDD.AddOptions(list, OnRarityFilterUpdate);
+		rarityDD.AddOptions(rarityNames, OnRarityFilterUpdate);
 	}
 
 	public virtual void OnSlotTypeChanged(int selected)

@@ -28,13 +28,13 @@ public class SkinEntryObject : PickerEntryObject
 	{
 		// The override is applied per renderer index; each pass resets the preview rig's
 		// transform.
-		SkinnedMeshRenderer[] componentsInChildren = actorsPrefab.GetComponentsInChildren<SkinnedMeshRenderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		SkinnedMeshRenderer[] renderers = actorsPrefab.GetComponentsInChildren<SkinnedMeshRenderer>();
+		for (int i = 0; i < renderers.Length; i++)
 		{
 			actorsPrefab.transform.localPosition = Vector3.zero;
 			actorsPrefab.transform.localRotation = Quaternion.identity;
 			actorsPrefab.transform.localScale = Vector3.one;
-			ActorManager.ApplyOverrideMeshSkin(componentsInChildren[i], CastedEntry.skin.characterSkin, i);
+			ActorManager.ApplyOverrideMeshSkin(renderers[i], CastedEntry.skin.characterSkin, i);
 		}
 		// A new 512x512 texture is made on each load. The sprite rect below assumes this size.
 		CastedEntry.texture = new Texture2D(512, 512, TextureFormat.ARGB32, mipChain: false);

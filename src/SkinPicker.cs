@@ -26,12 +26,12 @@ public class SkinPicker : UIPickerBase
 
 	protected override List<IPickerEntryData> GetCustomEntries()
 	{
-		List<IPickerEntryData> list = new List<IPickerEntryData>();
+		List<IPickerEntryData> customEntries = new List<IPickerEntryData>();
 		foreach (ActorSkin actorSkin in ModManager.instance.actorSkins)
 		{
-			list.Add(new SkinEntryData(actorSkin));
+			customEntries.Add(new SkinEntryData(actorSkin));
 		}
-		return list;
+		return customEntries;
 	}
 
 	protected override void Update()
